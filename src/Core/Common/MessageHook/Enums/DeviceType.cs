@@ -1,0 +1,8 @@
+namespace IXVEVO.Omen.Core.Common.MessageHook.Enums
+{
+    public enum DeviceType
+    {
+        DevNodeAccessory,
+        Other,
+    }
+}

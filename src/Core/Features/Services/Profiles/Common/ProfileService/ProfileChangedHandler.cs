@@ -1,0 +1,4 @@
+namespace IXVEVO.Omen.Features.Services.Profiles.Common.ProfileService
+{
+    public delegate void ProfileChangedHandler();
+}

@@ -1,0 +1,8 @@
+namespace IXVEVO.Omen.Core.Model.DataStructure.Enums
+{
+    public enum OnOffSwitch
+    {
+        Off,
+        On,
+    }
+}

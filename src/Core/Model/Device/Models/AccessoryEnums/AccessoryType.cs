@@ -1,0 +1,7 @@
+namespace IXVEVO.Omen.Core.Model.Device.Models.AccessoryEnums
+{
+    public enum AccessoryType
+    {
+        Mew,
+    }
+}
