@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using IXVEVO.Omen.Core.Common.MonitorController;
-using IXVEVO.Omen.Core.Common.PipeUtility;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor;
 using IXVEVO.Omen.Core.UI.Common.Enums;
 using IXVEVO.Omen.Features.Services.Profiles.Common.Profiles;
@@ -70,11 +69,10 @@ namespace MewBg.Tests
         [Fact]
         public void WhileTheUiRunsItsPipesAreBlockedAroundTheApply()
         {
-            var received = new Dictionary<string, List<object>>();
-            foreach (var name in new[] { "MewSettings", "MewOverlay", "MewPicture", "MewLighting" })
+            var received = _mew.UiPipes;
+            foreach (var messages in received.Values)
             {
-                var messages = received[name] = new List<object>();
-                new PipeServerV2("IXVEVO.Omen.Background." + name, msg => { lock (messages) messages.Add(((PerseusRevMsg)msg).SendParameter); }).StartServer();
+                lock (messages) messages.Clear();
             }
             var ui = RunOmenUi();
             try

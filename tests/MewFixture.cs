@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using IXVEVO.Omen.Background.MewBg;
 using IXVEVO.Omen.Core.Common.MonitorController;
+using IXVEVO.Omen.Core.Common.PipeUtility;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,11 +30,19 @@ namespace MewBg.Tests
         /// What each monitor held for StartCodes once the start had applied the profile.
         /// </summary>
         public Dictionary<string, uint?[]> AtStart { get; }
+        /// <summary>
+        /// What the OMEN UI's pipes received, by pipe name.
+        /// </summary>
+        public Dictionary<string, List<object>> UiPipes { get; } = new[] { "MewSettings", "MewOverlay", "MewPicture", "MewLighting" }.ToDictionary(name => name, name => new List<object>());
 
         public MewFixture()
         {
             Environment.SetEnvironmentVariable("HOME", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName);
             Environment.SetEnvironmentVariable("MEW_MONITORS", Monitors);
+            foreach (var pipe in UiPipes)
+            {
+                new PipeServerV2("IXVEVO.Omen.Background." + pipe.Key, msg => { lock (pipe.Value) pipe.Value.Add(((PerseusRevMsg)msg).SendParameter); }).StartServer();
+            }
             Entry.Initial();
             WaitProfileApplied();
             AtStart = new[] { "SN0001", "SN0002", "X1" }.ToDictionary(serial => serial, serial => StartCodes.Select(code => Vcp(serial, code)).ToArray());

@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Media;
+using IXVEVO.Omen.Background.MewBg;
+using IXVEVO.Omen.Core.Common.Monitor;
+using IXVEVO.Omen.Core.Common.MonitorController;
+using IXVEVO.Omen.Core.Common.PipeUtility;
+using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor;
+using IXVEVO.Omen.Core.Model.DataStructure.Enums;
+using IXVEVO.Omen.Core.Model.Device.Models.AccessoryDisplay;
+using IXVEVO.Omen.Features.Services.Profiles.Common.Profiles;
+using IXVEVO.Omen.Features.Services.Profiles.Common.Storage.Monitor;
+using Xunit;
+using static MewBg.Tests.MewFixture;
+
+namespace MewBg.Tests
+{
+    /// <summary>
+    /// The dynamic crosshair on the X display (Xvfb) that the tests run on; crosshair colour 0x0B00 is white, 0x0B01 black, 0x0B02 red.
+    /// </summary>
+    [Collection("Mew")]
+    public class DynamicCrosshairTests
+    {
+        private readonly MewFixture _mew;
+
+        public DynamicCrosshairTests(MewFixture mew)
+        {
+            _mew = mew;
+        }
+
+        private static void Screen(string color) => Process.Start("xsetroot", "-solid " + color).WaitForExit();
+
+        private static void Send(object parameter)
+        {
+            new PipeClientV2("IXVEVO.Omen.Background.MewBg" + Process.GetCurrentProcess().SessionId).SendMsgAsync(new PerseusRevMsg { SendParameter = parameter }).Wait();
+        }
+
+        [Fact]
+        public void SwitchedOnFromTheUiTheCrosshairFollowsTheScreenUntilSwitchedOff()
+        {
+            Screen("white");
+            Send(null);
+            Send(new DynamicCrosshairData { DisplayName = @"\\.\DISPLAY2", Enable = true });
+            Assert.True(Eventually(() => Vcp("SN0002", 0xE1) == 0x0B01));
+            Screen("black");
+            Assert.True(Eventually(() => Vcp("SN0002", 0xE1) == 0x0B00));
+
+            Send(new DynamicCrosshairData { DisplayName = @"\\.\DISPLAY2", Enable = false });
+            Thread.Sleep(500);
+            Screen("white");
+            Thread.Sleep(1000);
+            Assert.Equal(0x0B00u, Vcp("SN0002", 0xE1));
+        }
+
+        [Fact]
+        public void StartedByTheProfileRestartedOnDisplayChangeAndEndedByAnOsdPick()
+        {
+            var overlay = AccessoryMonitorDefaultConfigHelper.OverlayDefaultConfiguration(DisplayProductEnum.Mew);
+            overlay.CrosshairOverlayStatus = OnOffSwitch.On;
+            overlay.DynamicCrosshairEnable = true;
+            MonitorStorageHelper.SetValueByProfileId("Overlay", "DisplayInfo", overlay, "MewSN0001", "Dynamic");
+            Screen("white");
+            var ui = RunOmenUi();
+            try
+            {
+                ProfileManager.Instance.ChangeProfile("Dynamic");
+                _mew.WaitProfileApplied();
+                Assert.True(Eventually(() => Vcp("SN0001", 0xE1) == 0x0B01));
+
+                MewOverlayControlHelper.StopAllDynamicCrosshair();
+                DdcCi.SetVcp(Handle("SN0001"), 0xE1, 0x0B05);
+                DdcCi.SetVcp(Handle("SN0002"), 0xE1, 0x0B05);
+                typeof(Entry).GetMethod("DisplaySettingsChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_mew.Entry, new object[] { null, EventArgs.Empty });
+                Assert.True(Eventually(() => Vcp("SN0001", 0xE1) == 0x0B01));
+                Assert.Equal(0x0B05u, Vcp("SN0002", 0xE1));
+
+                var refresh = _mew.UiPipes["MewOverlay"];
+                lock (refresh) refresh.Clear();
+                DdcCi.SetVcp(Handle("SN0001"), 0xE1, 0x0B02);
+                Assert.True(Eventually(() => !MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", "MewSN0001").DynamicCrosshairEnable));
+                Assert.Equal("#FFFF0000", MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", "MewSN0001").CrosshairColor.ToString());
+                Assert.True(Eventually(() => refresh.Contains("Refresh")));
+                Screen("black");
+                Thread.Sleep(1000);
+                Assert.Equal(0x0B02u, Vcp("SN0001", 0xE1));
+            }
+            finally
+            {
+                ui.Kill();
+                ui.WaitForExit();
+                ProfileManager.Instance.ChangeProfile("Default");
+                _mew.WaitProfileApplied();
+            }
+        }
+
+        [Fact]
+        public void TheColourOfTheListFarthestFromTheScreenIsChosen()
+        {
+            var colors = AccessoryMonitorDefaultConfigHelper.CrosshairColorList(DisplayProductEnum.Mew);
+            Assert.Equal("#FFFFFFFF", colors[DynamicCrosshairHelper.ContrastingColorIndex(colors, Color.FromArgb(0xFF, 0x20, 0x20, 0x20))]);
+            Assert.Equal("#FF00FFFF", colors[DynamicCrosshairHelper.ContrastingColorIndex(colors, Color.FromArgb(0xFF, 0xC0, 0, 0))]);
+        }
+    }
+}
