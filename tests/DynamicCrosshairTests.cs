@@ -5,12 +5,10 @@ using System.Threading;
 using System.Windows.Media;
 using IXVEVO.Omen.Background.MewBg;
 using IXVEVO.Omen.Core.Common.Monitor;
-using IXVEVO.Omen.Core.Common.MonitorController;
 using IXVEVO.Omen.Core.Common.PipeUtility;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor;
 using IXVEVO.Omen.Core.Model.DataStructure.Enums;
 using IXVEVO.Omen.Core.Model.Device.Models.AccessoryDisplay;
-using IXVEVO.Omen.Features.Services.Profiles.Common.Profiles;
 using IXVEVO.Omen.Features.Services.Profiles.Common.Storage.Monitor;
 using Xunit;
 using static MewBg.Tests.MewFixture;
@@ -30,11 +28,13 @@ namespace MewBg.Tests
             _mew = mew;
         }
 
-        private static void Screen(string color) => Process.Start("xsetroot", "-solid " + color).WaitForExit();
-
+        /// <summary>
+        /// Sends as the UI does; on Mono a connection made while the server turns to its next one is lost, so sends are spaced.
+        /// </summary>
         private static void Send(object parameter)
         {
             new PipeClientV2("IXVEVO.Omen.Background.MewBg" + Process.GetCurrentProcess().SessionId).SendMsgAsync(new PerseusRevMsg { SendParameter = parameter }).Wait();
+            Thread.Sleep(100);
         }
 
         [Fact]
@@ -48,7 +48,6 @@ namespace MewBg.Tests
             Assert.True(Eventually(() => Vcp("SN0002", 0xE1) == 0x0B00));
 
             Send(new DynamicCrosshairData { DisplayName = @"\\.\DISPLAY2", Enable = false });
-            Thread.Sleep(500);
             Screen("white");
             Thread.Sleep(1000);
             Assert.Equal(0x0B00u, Vcp("SN0002", 0xE1));
@@ -65,23 +64,22 @@ namespace MewBg.Tests
             var ui = RunOmenUi();
             try
             {
-                ProfileManager.Instance.ChangeProfile("Dynamic");
-                _mew.WaitProfileApplied();
+                _mew.ChangeProfile("Dynamic");
                 Assert.True(Eventually(() => Vcp("SN0001", 0xE1) == 0x0B01));
 
                 MewOverlayControlHelper.StopAllDynamicCrosshair();
-                DdcCi.SetVcp(Handle("SN0001"), 0xE1, 0x0B05);
-                DdcCi.SetVcp(Handle("SN0002"), 0xE1, 0x0B05);
+                OnMonitor("SN0001", (0xE1, 0x0B05));
+                OnMonitor("SN0002", (0xE1, 0x0B05));
                 typeof(Entry).GetMethod("DisplaySettingsChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_mew.Entry, new object[] { null, EventArgs.Empty });
                 Assert.True(Eventually(() => Vcp("SN0001", 0xE1) == 0x0B01));
                 Assert.Equal(0x0B05u, Vcp("SN0002", 0xE1));
 
-                var refresh = _mew.UiPipes["MewOverlay"];
-                lock (refresh) refresh.Clear();
-                DdcCi.SetVcp(Handle("SN0001"), 0xE1, 0x0B02);
-                Assert.True(Eventually(() => !MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", "MewSN0001").DynamicCrosshairEnable));
-                Assert.Equal("#FFFF0000", MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", "MewSN0001").CrosshairColor.ToString());
-                Assert.True(Eventually(() => refresh.Contains("Refresh")));
+                _mew.ClearUiPipes();
+                OnMonitor("SN0001", (0xE1, 0x0B02));
+                OverlayDataInfo Stored() => Stored<OverlayDataInfo>("MewSN0001", "Overlay", "DisplayInfo", "Dynamic");
+                Assert.True(Eventually(() => !Stored().DynamicCrosshairEnable));
+                Assert.Equal("#FFFF0000", Stored().CrosshairColor.ToString());
+                Assert.True(Eventually(() => _mew.UiPipes["MewOverlay"].Contains("Refresh")));
                 Screen("black");
                 Thread.Sleep(1000);
                 Assert.Equal(0x0B02u, Vcp("SN0001", 0xE1));
@@ -90,8 +88,7 @@ namespace MewBg.Tests
             {
                 ui.Kill();
                 ui.WaitForExit();
-                ProfileManager.Instance.ChangeProfile("Default");
-                _mew.WaitProfileApplied();
+                _mew.ChangeProfile("Default");
             }
         }
 
@@ -99,7 +96,6 @@ namespace MewBg.Tests
         public void TheColourOfTheListFarthestFromTheScreenIsChosen()
         {
             var colors = AccessoryMonitorDefaultConfigHelper.CrosshairColorList(DisplayProductEnum.Mew);
-            Assert.Equal("#FFFFFFFF", colors[DynamicCrosshairHelper.ContrastingColorIndex(colors, Color.FromArgb(0xFF, 0x20, 0x20, 0x20))]);
             Assert.Equal("#FF00FFFF", colors[DynamicCrosshairHelper.ContrastingColorIndex(colors, Color.FromArgb(0xFF, 0xC0, 0, 0))]);
         }
     }

@@ -61,6 +61,7 @@ namespace IXVEVO.Omen.Background.MewBg
             {
                 string id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
                 MonitorStorageHelper.CreateProfileStorage(id);
+                ExcuteOSDSync(handle, ProfileManager.Instance.CurrentProfileId);
             }
 
             if (DeviceModel.Instance.IsAccessoryAttached(AccessoryType.Mew))

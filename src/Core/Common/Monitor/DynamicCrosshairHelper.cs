@@ -70,12 +70,12 @@ namespace IXVEVO.Omen.Core.Common.Monitor
         }
 
         /// <summary>
-        /// The index of the list's colour farthest from the given colour.
+        /// The index of the list's colour farthest from the given one.
         /// </summary>
         internal static int ContrastingColorIndex(List<string> colorList, Color color)
         {
-            var colors = colorList.Select(c => (Color)ColorConverter.ConvertFromString(c)).ToList();
-            var distances = colors.Select(c => Math.Pow(c.R - color.R, 2) + Math.Pow(c.G - color.G, 2) + Math.Pow(c.B - color.B, 2)).ToList();
+            var distances = colorList.Select(c => (Color)ColorConverter.ConvertFromString(c))
+                .Select(c => Math.Pow(c.R - color.R, 2) + Math.Pow(c.G - color.G, 2) + Math.Pow(c.B - color.B, 2)).ToList();
             return distances.IndexOf(distances.Max());
         }
 

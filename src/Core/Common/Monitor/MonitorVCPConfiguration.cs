@@ -14,12 +14,12 @@ using IXVEVO.Omen.Core.UI.Common.Enums.AccessoryLighting;
 namespace IXVEVO.Omen.Core.Common.Monitor
 {
     /// <summary>
-    /// The monitor's values as VCP codes over DDC/CI. Each Set writes, then waits its delay; each Get returns null when the monitor does not answer.
+    /// The monitor's values as VCP codes. Each Set writes, then waits its delay; each Get is null when the monitor does not answer.
     /// </summary>
     public static class MonitorVCPConfiguration
     {
         /// <summary>
-        /// MCCS brightness, contrast and picture mode; the rest vendor codes, the lighting ones two each: zone Ambient (Ambient1), then Bottom (Ambient2).
+        /// MCCS 0x10, 0x12, 0xDC; vendor codes, the lighting ones two each: Ambient (Ambient1), then Bottom (Ambient2).
         /// </summary>
         internal static class Vcp
         {
@@ -58,7 +58,6 @@ namespace IXVEVO.Omen.Core.Common.Monitor
 
         private static Color? ListColor(List<string> colorList, uint? index) => index < colorList.Count ? (Color)ColorConverter.ConvertFromString(colorList[(int)index]) : (Color?)null;
 
-        #region Picture
         public static Task SetPictureData(Dictionary<PictureModes, uint> pictureCode, PictureModes mode, HPEnhanceLevel level, IntPtr handle, int delay = DefaultDelay)
             => Write(handle, delay, (Vcp.PictureMode, pictureCode[mode]), (Vcp.EnhanceLevel, (uint)level));
 
@@ -68,16 +67,11 @@ namespace IXVEVO.Omen.Core.Common.Monitor
             return pictureCode.Where(pair => pair.Value == value).Select(pair => (PictureModes?)pair.Key).FirstOrDefault();
         }
 
-        /// <summary>
-        /// The mode the monitor shows, else the product's default.
-        /// </summary>
         public static PictureModes GetDefaultPicture(DisplayProductEnum product, Dictionary<PictureModes, uint> pictureCode, IntPtr handle)
             => GetPictureData(pictureCode, handle) ?? PictureModes.Native;
 
         public static HPEnhanceLevel? GetHPEnhanceLevelData(IntPtr handle) => (HPEnhanceLevel?)Read(handle, Vcp.EnhanceLevel);
-        #endregion
 
-        #region Settings
         public static Task SetDisplayBrightness(uint value, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.Brightness, value));
 
         public static Task SetDisplayContrast(uint value, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.Contrast, value));
@@ -101,9 +95,7 @@ namespace IXVEVO.Omen.Core.Common.Monitor
         public static OnOffSwitch? GetShadowVision(IntPtr handle) => (OnOffSwitch?)Read(handle, Vcp.ShadowBoosting);
 
         public static MPRTLevel? GetMPRT(IntPtr handle) => (MPRTLevel?)Read(handle, Vcp.Mprt);
-        #endregion
 
-        #region Overlay
         public static Task SetCrosshairStatus(OnOffSwitch status, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.CrosshairStatus, (uint)status));
 
         public static Task SetCrosshairColor(List<string> colorList, Color color, IntPtr handle, int delay = DefaultDelay)
@@ -128,9 +120,6 @@ namespace IXVEVO.Omen.Core.Common.Monitor
             return value == null ? null : new CrosshairStyleTable { Shape = value.Value >> 8, Size = value.Value & 0xFF };
         }
 
-        /// <summary>
-        /// The crosshair's colour of the list, and whether it is Dynamic (then no colour).
-        /// </summary>
         public static Tuple<Color?, bool> GetCrosshairColor(List<string> colorList, IntPtr handle)
         {
             var index = Read(handle, Vcp.CrosshairColor) - CrosshairColorBase;
@@ -154,11 +143,9 @@ namespace IXVEVO.Omen.Core.Common.Monitor
         public static uint? GetTimerMessage(IntPtr handle) => Read(handle, Vcp.TimerMessage);
 
         public static uint? GetTimerMinute(IntPtr handle) => Read(handle, Vcp.TimerMinute);
-        #endregion
 
-        #region Lighting
         /// <summary>
-        /// The zone's mode (0 static, 1 + the animation effect), then its preset colour, custom colour (0xRRGGBB) and whether that is active, or the effect's speed.
+        /// The mode (0 static, 1 + effect), then the preset colour, custom colour (0xRRGGBB) and whether it is active, or the effect's speed.
         /// </summary>
         public static Task SetMonitorLightingInfo(AccessoryMonitorLightingInfo info, LightingZone zone, DisplayProductEnum product, IntPtr handle, int delay = DefaultDelay)
         {
@@ -187,9 +174,6 @@ namespace IXVEVO.Omen.Core.Common.Monitor
             return value == null ? null : Tuple.Create(value == 0 ? LightingMode.Color : LightingMode.Animation, value == 0 ? AnimationEffect.Breathing : (AnimationEffect)(value - 1));
         }
 
-        /// <summary>
-        /// Whether the custom colour is active, the preset colour of the list, and the custom colour.
-        /// </summary>
         public static Tuple<bool, Color?, Color?> GetLedStaticColor(LightingZone zone, List<string> colorList, IntPtr handle)
         {
             var active = Read(handle, Vcp.LedCustomColorActive, zone);
@@ -198,9 +182,6 @@ namespace IXVEVO.Omen.Core.Common.Monitor
             return active == null ? null : Tuple.Create(active == 1, ListColor(colorList, Read(handle, Vcp.LedColor, zone)), customColor);
         }
 
-        /// <summary>
-        /// The LED brightness on the monitor's 0-10 scale.
-        /// </summary>
         public static uint? GetLedBrightness(LightingZone zone, IntPtr handle) => Read(handle, Vcp.LedBrightness, zone);
 
         public static uint? GetBreathingSpeed(LightingZone zone, IntPtr handle) => Read(handle, Vcp.BreathingSpeed, zone);
@@ -208,6 +189,5 @@ namespace IXVEVO.Omen.Core.Common.Monitor
         public static uint? GetRandomColorSpeed(LightingZone zone, IntPtr handle) => Read(handle, Vcp.RandomColorSpeed, zone);
 
         public static bool? GetApplyAllZonesStatus(LightingZone zone, IntPtr handle) => Read(handle, Vcp.ApplyAllZones) is uint value ? value == 1 : (bool?)null;
-        #endregion
     }
 }

@@ -1,8 +1,5 @@
 namespace IXVEVO.Omen.Core.Model.DataStructure
 {
-    /// <summary>
-    /// The names of the monitor's profile storage: sub keys, keys and registry value names.
-    /// </summary>
     public class Constants
     {
         public static class Subkey

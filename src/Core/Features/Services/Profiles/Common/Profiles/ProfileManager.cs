@@ -4,7 +4,7 @@ using Microsoft.Win32;
 namespace IXVEVO.Omen.Features.Services.Profiles.Common.Profiles
 {
     /// <summary>
-    /// The current profile, kept in the registry; the host or the UI switches it with ChangeProfile.
+    /// The current profile, kept in the registry; the host or the UI switches it.
     /// </summary>
     public class ProfileManager
     {
