@@ -57,12 +57,12 @@ namespace IXVEVO.Omen.Core.Common.Monitor
                         _osdOpenEvent(reported.Value);
                         return;
                     }
-                    var color = (Color)ColorConverter.ConvertFromString(colorList[ContrastingColorIndex(colorList, ScreenColor())]);
-                    var value = MonitorVCPConfiguration.CrosshairColorBase + MonitorVCPConfiguration.ColorIndex(colorList, color);
+                    var index = ContrastingColorIndex(colorList, ScreenColor());
+                    var value = MonitorVCPConfiguration.CrosshairColorBase + (uint)index;
                     if (value != written && !token.IsCancellationRequested)
                     {
                         written = value;
-                        await MonitorVCPConfiguration.SetCrosshairColor(colorList, color, _handle);
+                        await MonitorVCPConfiguration.SetCrosshairColor(colorList, (Color)ColorConverter.ConvertFromString(colorList[index]), _handle);
                     }
                     await Task.Delay(Interval);
                 }
