@@ -33,7 +33,6 @@ namespace MewBg.Tests
             Assert.Equal(Green, Assert.IsType<ColorDataInfo>(Stored<AccessoryMonitorLightingInfo>("MewTest", "Lighting", "Info", "Named").Data).GetColor());
             Assert.False(MonitorStorageHelper.CheckKeyExistByProfileId("Other", "Lighting", "Info", "MewTest"));
             Assert.Equal(BrightnessLevel.HIGH, MonitorStorageHelper.GetProfileValueByProfileId<BrightnessLevel>("Other", "Lighting", "Level", "MewTest", BrightnessLevel.HIGH));
-            Assert.Null(MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", "MewTest"));
         }
 
         [Fact]

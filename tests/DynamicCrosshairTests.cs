@@ -16,7 +16,7 @@ using static MewBg.Tests.MewFixture;
 namespace MewBg.Tests
 {
     /// <summary>
-    /// The dynamic crosshair on the X display (Xvfb) that the tests run on; crosshair colour 0x0B00 is white, 0x0B01 black, 0x0B02 red.
+    /// The dynamic crosshair on the tests' X display (Xvfb); crosshair colour 0x0B00 is white, 0x0B01 black, 0x0B02 red.
     /// </summary>
     [Collection("Mew")]
     public class DynamicCrosshairTests
@@ -29,7 +29,7 @@ namespace MewBg.Tests
         }
 
         /// <summary>
-        /// Sends as the UI does; on Mono a connection made while the server turns to its next one is lost, so sends are spaced.
+        /// Sends as the UI does, spaced: on Mono a connection made while the server turns to its next one is lost.
         /// </summary>
         private static void Send(object parameter)
         {
@@ -40,6 +40,8 @@ namespace MewBg.Tests
         [Fact]
         public void SwitchedOnFromTheUiTheCrosshairFollowsTheScreenUntilSwitchedOff()
         {
+            _mew.ClearUiPipes();
+            new PipeClientV2("IXVEVO.Omen.Background.MewPicture").SendMsgAsync(new PerseusRevMsg { SendParameter = new Version() }).Wait();
             Screen("white");
             Send(null);
             Send(new DynamicCrosshairData { DisplayName = @"\\.\DISPLAY2", Enable = true });
@@ -51,6 +53,7 @@ namespace MewBg.Tests
             Screen("white");
             Thread.Sleep(1000);
             Assert.Equal(0x0B00u, Vcp("SN0002", 0xE1));
+            Assert.Empty(_mew.UiPipes["MewPicture"]);
         }
 
         [Fact]

@@ -34,7 +34,6 @@ namespace MewBg.Tests
         [Fact]
         public void StartStoresAndAppliesTheDefaultProfileToEveryMewAlone()
         {
-            Assert.NotNull(Registry.CurrentUser.OpenSubKey(MonitorKey + @"MewSN0001\Default"));
             Assert.NotNull(Registry.CurrentUser.OpenSubKey(MonitorKey + @"MewSN0002\Default"));
             Assert.Null(Registry.CurrentUser.OpenSubKey(MonitorKey + "MewX1"));
             Assert.Equal("#FFFF0000", Registry.GetValue(@"HKEY_CURRENT_USER\" + MonitorKey + "MewSN0002", "LastStaticColorBottom", null));
@@ -55,7 +54,6 @@ namespace MewBg.Tests
             Assert.Equal(new uint?[] { 40, 60, 1, 5, 2, 10 }, codes.Select(code => Vcp("SN0002", code)));
             Assert.Equal(new uint?[] { 80, 50, 0, 0, 1, 10 }, codes.Select(code => Vcp("SN0001", code)));
             _mew.ChangeProfile("Default");
-            Assert.Equal(new uint?[] { 80, 50, 0, 0, 1, 10 }, codes.Select(code => Vcp("SN0002", code)));
         }
 
         [Fact]

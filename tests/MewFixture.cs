@@ -19,8 +19,8 @@ using Xunit;
 namespace MewBg.Tests
 {
     /// <summary>
-    /// One plug-in for all tests, started as the host starts it, with two stand-in Mews and another monitor, on an emptied registry
-    /// (under the HOME of test.runsettings). Before the start SN0001 has a stored profile and values changed on its OSD; SN0002 only its brightness.
+    /// One plug-in for all tests, started as the host starts it, on two stand-in Mews, another monitor and an emptied registry.
+    /// Before the start SN0001 has a stored profile and values changed on its OSD; SN0002 only its brightness.
     /// </summary>
     public class MewFixture
     {
@@ -30,9 +30,6 @@ namespace MewBg.Tests
         /// </summary>
         public static readonly byte[] StartCodes = { 0xFD, 0xFE, 0xFF, 0xDC, 0xE0, 0xE2, 0xE1, 0x10, 0x12, 0xF0 };
         public Entry Entry { get; } = new Entry();
-        /// <summary>
-        /// What each monitor held for StartCodes once the start had applied the profile.
-        /// </summary>
         public Dictionary<string, uint?[]> AtStart { get; }
         public Dictionary<string, List<object>> UiPipes { get; } = new[] { "MewSettings", "MewOverlay", "MewPicture", "MewLighting" }.ToDictionary(name => name, name => new List<object>());
 

@@ -4,8 +4,7 @@ using IXVEVO.Omen.Background.MewBg;
 namespace MewBgHost
 {
     /// <summary>
-    /// The start: does the OMEN background host's part and no more. It creates the plug-in's Entry,
-    /// calls Initial() and keeps the process alive until it is stopped.
+    /// The start, as the OMEN background host: creates Entry, calls Initial() and runs until stopped.
     /// </summary>
     public static class Program
     {

@@ -31,7 +31,7 @@ namespace IXVEVO.Omen.Core.Common.PipeUtility
                         using (var server = new NamedPipeServerStream(_pipeName))
                         {
                             server.WaitForConnection();
-                            _receive(new BinaryFormatter().Deserialize(server));
+                            _receive(new BinaryFormatter { Binder = new PipeMessageBinder() }.Deserialize(server));
                         }
                     }
                     catch (Exception ex)
