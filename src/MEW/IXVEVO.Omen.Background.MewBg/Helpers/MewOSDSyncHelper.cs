@@ -1,6 +1,8 @@
 using IXVEVO.Omen.Core.Common.Monitor;
+using IXVEVO.Omen.Core.Model.DataStructure;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor.Enums;
+using IXVEVO.Omen.Core.Model.DataStructure.Enums;
 using IXVEVO.Omen.Core.Model.Device.Models.AccessoryDisplay;
 using IXVEVO.Omen.Core.UI.Common.Enums.AccessoryLighting;
 using IXVEVO.Omen.Features.Services.Profiles.Common.Storage.Monitor;
@@ -17,28 +19,28 @@ namespace IXVEVO.Omen.Background.MewBg
 		{
 			var rootID = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
 
-			if (!CheckProfileKeyExist(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Picture, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Picture.PictureMode, rootID))
+			if (!CheckProfileKeyExist(profileID, Constants.Subkey.Picture, Constants.Key.Picture.PictureMode, rootID))
 				return;
 
 			var pictureData = MonitorVCPConfiguration.GetPictureData(AccessoryMonitorDefaultConfigHelper.GetPictureCode(DisplayProductEnum.Mew), handle);
 			if (pictureData != null)
-				MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Picture,
-					IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Picture.PictureMode, pictureData.Value, rootID, profileID);
+				MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Picture,
+					Constants.Key.Picture.PictureMode, pictureData.Value, rootID, profileID);
 
 			var enhanceLevelData = MonitorVCPConfiguration.GetHPEnhanceLevelData(handle);
 			if (enhanceLevelData != null)
-				MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Picture,
-					IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Picture.EnhanceLevel, enhanceLevelData.Value, rootID, profileID);
+				MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Picture,
+					Constants.Key.Picture.EnhanceLevel, enhanceLevelData.Value, rootID, profileID);
 		}
 
 		public void SavePhysicalSettingsData(IntPtr handle, string profileID)
 		{
 			var rootID = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
 
-			if (!CheckProfileKeyExist(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Settings, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Settings.DisplayInfo, rootID))
+			if (!CheckProfileKeyExist(profileID, Constants.Subkey.Settings, Constants.Key.Settings.DisplayInfo, rootID))
 				return;
 
-			var data = GetProfileValueById<SettingDataInfo>(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Settings, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Settings.DisplayInfo, rootID);
+			var data = GetProfileValueById<SettingDataInfo>(profileID, Constants.Subkey.Settings, Constants.Key.Settings.DisplayInfo, rootID);
 
 			var brightnessValue = MonitorVCPConfiguration.GetBrightness(handle);
 			if (brightnessValue != null)
@@ -64,18 +66,18 @@ namespace IXVEVO.Omen.Background.MewBg
 			if (mprtValue != null)
 				data.MPRTValue = mprtValue.Value;
 
-			MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Settings,
-				IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Settings.DisplayInfo, data, rootID, profileID);
+			MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Settings,
+				Constants.Key.Settings.DisplayInfo, data, rootID, profileID);
 		}
 
 		public void SavePhysicalOverlayData(IntPtr handle, string profileID)
 		{
 			var rootID = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
 
-			if (!CheckProfileKeyExist(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Overlay, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Overlay.DisplayInfo, rootID))
+			if (!CheckProfileKeyExist(profileID, Constants.Subkey.Overlay, Constants.Key.Overlay.DisplayInfo, rootID))
 				return;
 
-			var data = GetProfileValueById<OverlayDataInfo>(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Overlay, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Overlay.DisplayInfo, rootID);
+			var data = GetProfileValueById<OverlayDataInfo>(profileID, Constants.Subkey.Overlay, Constants.Key.Overlay.DisplayInfo, rootID);
 
 			var crosshairStatus = MonitorVCPConfiguration.GetCrosshairStatus(handle);
 			if (crosshairStatus != null)
@@ -113,18 +115,18 @@ namespace IXVEVO.Omen.Background.MewBg
 			if (fpsCounterLocationValue != null)
 				data.FpsCounterLocation = fpsCounterLocationValue.Value;
 
-			if (data.FpsCounterStatus == Core.Model.DataStructure.Enums.OnOffSwitch.On)
-				data.TimerStatus = Core.Model.DataStructure.Enums.OnOffSwitch.Off;
+			if (data.FpsCounterStatus == OnOffSwitch.On)
+				data.TimerStatus = OnOffSwitch.Off;
 
 			var timerTypeValue = GetMonitorTimerType(handle);
 			if (timerTypeValue != null)
 			{
 				if (timerTypeValue.Value == TimerType.OFF)
-					data.TimerStatus = Core.Model.DataStructure.Enums.OnOffSwitch.Off;
+					data.TimerStatus = OnOffSwitch.Off;
 				else
 				{
-					if (data.FpsCounterStatus != Core.Model.DataStructure.Enums.OnOffSwitch.On)
-						data.TimerStatus = Core.Model.DataStructure.Enums.OnOffSwitch.On;
+					if (data.FpsCounterStatus != OnOffSwitch.On)
+						data.TimerStatus = OnOffSwitch.On;
 					data.TimerType = timerTypeValue.Value;
 				}
 			}
@@ -141,25 +143,25 @@ namespace IXVEVO.Omen.Background.MewBg
 			if (timerMinute != null)
 				data.TimerMinute = timerMinute.Value;
 
-			MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Overlay,
-				IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Overlay.DisplayInfo, data, rootID, profileID);
+			MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Overlay,
+				Constants.Key.Overlay.DisplayInfo, data, rootID, profileID);
 		}
 
 		public void SavePhysicalLightingData(IntPtr handle, string profileID)
 		{
 			var rootID = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
 
-			if (!CheckProfileKeyExist(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Lighting, IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.BrightnessAmbient, rootID))
+			if (!CheckProfileKeyExist(profileID, Constants.Subkey.Lighting, Constants.Key.Lighting.BrightnessAmbient, rootID))
 				return;
 
 			foreach (LightingZone zone in Enum.GetValues(typeof(LightingZone)))
 			{
 				if (zone == LightingZone.Ambient1 || zone == LightingZone.Ambient2)
 				{
-					var infoKey = zone == LightingZone.Ambient1 ? IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.LightingInfoAmbient : IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.LightingInfoBottom;
-					var brightnessKey = zone == LightingZone.Ambient1 ? IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.BrightnessAmbient : IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.BrightnessBottom;
+					var infoKey = zone == LightingZone.Ambient1 ? Constants.Key.Lighting.LightingInfoAmbient : Constants.Key.Lighting.LightingInfoBottom;
+					var brightnessKey = zone == LightingZone.Ambient1 ? Constants.Key.Lighting.BrightnessAmbient : Constants.Key.Lighting.BrightnessBottom;
 
-					var lightingInfo = GetProfileValueById<AccessoryMonitorLightingInfo>(profileID, IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Lighting, infoKey, rootID);
+					var lightingInfo = GetProfileValueById<AccessoryMonitorLightingInfo>(profileID, Constants.Subkey.Lighting, infoKey, rootID);
 					var mode = GetMonitorLightingMode(handle, zone);
 					var lightingStaticColor = GetMonitorLightingStaticColor(handle, zone, AccessoryMonitorDefaultConfigHelper.CrosshairColorList(DisplayProductEnum.Mew));
 
@@ -220,9 +222,9 @@ namespace IXVEVO.Omen.Background.MewBg
 							}
 						}
 
-						MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Lighting,
+						MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Lighting,
 							infoKey, data, rootID, profileID);
-						var lastStaticColorKeyName = IXVEVO.Omen.Core.Model.DataStructure.Constants.KeyName.LastStaticColor;
+						var lastStaticColorKeyName = Constants.KeyName.LastStaticColor;
 						MonitorStorageHelper.SetRegistryValue(string.Format("{0}{1}", lastStaticColorKeyName, zone), lightingStaticColor.Item2.ToString(), rootID);
 					}
 
@@ -248,16 +250,16 @@ namespace IXVEVO.Omen.Background.MewBg
 						}
 
 						if (setlevel != null)
-							MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Lighting,
+							MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Lighting,
 								brightnessKey, setlevel.Value, rootID, profileID);
 					}
 				}
 			}
 
-			var applyLighting = MonitorVCPConfiguration.GetApplyAllZonesStatus(Core.Model.DataStructure.AccessoryMonitor.LightingZone.Ambient1, handle);
+			var applyLighting = MonitorVCPConfiguration.GetApplyAllZonesStatus(LightingZone.Ambient1, handle);
 			if (applyLighting != null)
-				MonitorStorageHelper.SetValueByProfileId(IXVEVO.Omen.Core.Model.DataStructure.Constants.Subkey.Lighting,
-					IXVEVO.Omen.Core.Model.DataStructure.Constants.Key.Lighting.ApplyAllZones, applyLighting.Value, rootID, profileID);
+				MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Lighting,
+					Constants.Key.Lighting.ApplyAllZones, applyLighting.Value, rootID, profileID);
 		}
 
 		public virtual Boolean CheckProfileKeyExist(string profileID, string subKey, string key, string rootName)
@@ -295,7 +297,7 @@ namespace IXVEVO.Omen.Background.MewBg
 			return MonitorVCPConfiguration.GetTimerType(handle);
 		}
 
-		public virtual Core.Model.DataStructure.Enums.OnOffSwitch? GetMonitorFPSCounterStatus(IntPtr handle)
+		public virtual OnOffSwitch? GetMonitorFPSCounterStatus(IntPtr handle)
 		{
 			return MonitorVCPConfiguration.GetFPSCounterStatus(handle);
 		}

@@ -1,6 +1,8 @@
 using IXVEVO.Omen.Core.Common.Monitor;
+using IXVEVO.Omen.Core.Model.DataStructure;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor;
 using IXVEVO.Omen.Core.Model.DataStructure.AccessoryMonitor.Enums;
+using IXVEVO.Omen.Core.Model.DataStructure.Enums;
 using IXVEVO.Omen.Core.Model.Device.Models.AccessoryDisplay;
 using IXVEVO.Omen.Features.Services.Profiles.Common.Storage.Monitor;
 using System;
@@ -40,8 +42,8 @@ namespace IXVEVO.Omen.Background.MewBg
             if (dataInfo == null)
                 return;
 
-            await MonitorVCPConfiguration.SetFPSCounterStatus(Core.Model.DataStructure.Enums.OnOffSwitch.Off, handle);
-            await MonitorVCPConfiguration.SetCrosshairStatus(Core.Model.DataStructure.Enums.OnOffSwitch.Off, handle);
+            await MonitorVCPConfiguration.SetFPSCounterStatus(OnOffSwitch.Off, handle);
+            await MonitorVCPConfiguration.SetCrosshairStatus(OnOffSwitch.Off, handle);
 
             await MonitorVCPConfiguration.SetCrosshairColor(AccessoryMonitorDefaultConfigHelper.CrosshairColorList(DisplayProductEnum.Mew), dataInfo.CrosshairColor, handle);
             await MonitorVCPConfiguration.SetCrosshairStyle(dataInfo.CrosshairStyleTable, handle);
@@ -50,14 +52,14 @@ namespace IXVEVO.Omen.Background.MewBg
             await MonitorVCPConfiguration.SetFPSCounterLocation(dataInfo.FpsCounterLocation, handle);
             await MonitorVCPConfiguration.SetFPSCounterColor(AccessoryMonitorDefaultConfigHelper.CrosshairColorList(DisplayProductEnum.Mew), dataInfo.FrameRateCounterColor, handle);
 
-            if (dataInfo.FpsCounterStatus == Core.Model.DataStructure.Enums.OnOffSwitch.On)
-                await MonitorVCPConfiguration.SetFPSCounterStatus(Core.Model.DataStructure.Enums.OnOffSwitch.On, handle);
+            if (dataInfo.FpsCounterStatus == OnOffSwitch.On)
+                await MonitorVCPConfiguration.SetFPSCounterStatus(OnOffSwitch.On, handle);
 
-            if (dataInfo.CrosshairOverlayStatus == Core.Model.DataStructure.Enums.OnOffSwitch.On)
-                await MonitorVCPConfiguration.SetCrosshairStatus(Core.Model.DataStructure.Enums.OnOffSwitch.On, handle);
+            if (dataInfo.CrosshairOverlayStatus == OnOffSwitch.On)
+                await MonitorVCPConfiguration.SetCrosshairStatus(OnOffSwitch.On, handle);
 
             MewSetDynamicCrosshair(false, handle);
-            if (dataInfo.DynamicCrosshairEnable && dataInfo.CrosshairOverlayStatus == Core.Model.DataStructure.Enums.OnOffSwitch.On)
+            if (dataInfo.DynamicCrosshairEnable && dataInfo.CrosshairOverlayStatus == OnOffSwitch.On)
             {
                 await Task.Delay(300);
                 MewSetDynamicCrosshair(true, handle);
@@ -75,14 +77,14 @@ namespace IXVEVO.Omen.Background.MewBg
             var handle = _dynamicCrosshairHelper.GetHandle();
             var rootName = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
 
-            var data = MonitorStorageHelper.GetProfileValue<OverlayDataInfo>(Core.Model.DataStructure.Constants.Subkey.Overlay, Core.Model.DataStructure.Constants.Key.Overlay.DisplayInfo, rootName);
+            var data = MonitorStorageHelper.GetProfileValue<OverlayDataInfo>(Constants.Subkey.Overlay, Constants.Key.Overlay.DisplayInfo, rootName);
             if (data == null)
                 data = AccessoryMonitorDefaultConfigHelper.OverlayDefaultConfiguration(DisplayProductEnum.Mew);
 
             data.CrosshairColor = (Color)ColorConverter.ConvertFromString(selectedColor);
             data.DynamicCrosshairEnable = false;
 
-            MonitorStorageHelper.SetProfileValue(Core.Model.DataStructure.Constants.Subkey.Overlay, Core.Model.DataStructure.Constants.Key.Overlay.DisplayInfo, data, rootName);
+            MonitorStorageHelper.SetProfileValue(Constants.Subkey.Overlay, Constants.Key.Overlay.DisplayInfo, data, rootName);
             _syncForegroundEvent();
         }
 
