@@ -76,11 +76,11 @@ namespace IXVEVO.Omen.Core.Common.Monitor
 
         public static Task SetDisplayContrast(uint value, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.Contrast, value));
 
-        public static Task SetResponseTime(uint value, IntPtr handle, int count = DefaultDelay) => Write(handle, count, (Vcp.ResponseTime, value));
+        public static Task SetResponseTime(uint value, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.ResponseTime, value));
 
         public static Task SetEdgeEnhancement(OnOffSwitch status, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.EdgeEnhancement, (uint)status));
 
-        public static Task SetShadowBoosting(OnOffSwitch status, IntPtr handle, int count = DefaultDelay) => Write(handle, count, (Vcp.ShadowBoosting, (uint)status));
+        public static Task SetShadowBoosting(OnOffSwitch status, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.ShadowBoosting, (uint)status));
 
         public static Task SetMPRT(MPRTLevel level, IntPtr handle, int delay = DefaultDelay) => Write(handle, delay, (Vcp.Mprt, (uint)level));
 

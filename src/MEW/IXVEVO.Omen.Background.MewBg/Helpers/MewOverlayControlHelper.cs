@@ -61,7 +61,7 @@ namespace IXVEVO.Omen.Background.MewBg
             MewSetDynamicCrosshair(false, handle);
             if (dataInfo.DynamicCrosshairEnable && dataInfo.CrosshairOverlayStatus == OnOffSwitch.On)
             {
-                await Task.Delay(300);
+                await Task.Delay(MewBackgroundConst.CrosshairColorDelayTime);
                 MewSetDynamicCrosshair(true, handle);
             }
         }

@@ -14,17 +14,17 @@ namespace IXVEVO.Omen.Background.MewBg
             if (dataInfo == null)
                 return;
 
-            await MonitorVCPConfiguration.SetResponseTime(dataInfo.ResponseTime, handle: handle, count: 350);
+            await MonitorVCPConfiguration.SetResponseTime(dataInfo.ResponseTime, handle: handle, delay: MewBackgroundConst.ResponseTimeDelayTime);
             await MonitorVCPConfiguration.SetEdgeEnhancement(dataInfo.EdgeEnhancementStatus, handle);
             
-            await MonitorVCPConfiguration.SetShadowBoosting(dataInfo.ShadowBoostingStatus, handle: handle, count: 350);
+            await MonitorVCPConfiguration.SetShadowBoosting(dataInfo.ShadowBoostingStatus, handle: handle, delay: MewBackgroundConst.ShadowVisionDelayTime);
             await MonitorVCPConfiguration.SetMPRT(MPRTLevel.Off, handle);
-            await Task.Delay(80);
+            await Task.Delay(MewBackgroundConst.CommandDelayTime);
 
             await MonitorVCPConfiguration.SetDisplayBrightness(dataInfo.DisplayBrightness, handle);
             await MonitorVCPConfiguration.SetDisplayContrast(dataInfo.DisplayContrast, handle);
 
-            await Task.Delay(80);
+            await Task.Delay(MewBackgroundConst.CommandDelayTime);
             await MonitorVCPConfiguration.SetMPRT(dataInfo.MPRTValue, handle);
         }
     }
