@@ -221,8 +221,7 @@ namespace IXVEVO.Omen.Background.MewBg
                 var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(item);
                 PictureModes pm = MonitorStorageHelper.GetProfileValue<PictureModes>("Picture", "PictureMode", id);
                 HPEnhanceLevel el = MonitorStorageHelper.GetProfileValue<HPEnhanceLevel>("Picture", "EnhanceLevel", id);
-                Task task = MonitorVCPConfiguration.SetPictureData(AccessoryMonitorDefaultConfigHelper.GetPictureCode(DisplayProductEnum.HP_OMEN_32s), pm, el, item, MewBackgroundConst.PictureDelayTime);
-                tasks.Add(task);
+                tasks.Add(MonitorVCPConfiguration.SetPictureData(AccessoryMonitorDefaultConfigHelper.GetPictureCode(DisplayProductEnum.HP_OMEN_32s), pm, el, item, MewBackgroundConst.PictureDelayTime));
             }
             Task.WaitAll(tasks.ToArray());
         }
@@ -235,8 +234,7 @@ namespace IXVEVO.Omen.Background.MewBg
             {
                 var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(item);
                 var setting = MonitorStorageHelper.GetProfileValue<OverlayDataInfo>("Overlay", "DisplayInfo", id);
-                Task task = MewOverlayControlHelper.SetOverlayDataInfo(setting, item);
-                tasks.Add(task);
+                tasks.Add(MewOverlayControlHelper.SetOverlayDataInfo(setting, item));
             }
             Task.WaitAll(tasks.ToArray());
         }
@@ -249,8 +247,7 @@ namespace IXVEVO.Omen.Background.MewBg
             {
                 var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(item);
                 SettingDataInfo settings = MonitorStorageHelper.GetProfileValue<SettingDataInfo>("Settings", "DisplayInfo", id);
-                Task task = MewSettingsControlHelper.SetSettingsDataInfo(settings, item);
-                tasks.Add(task);
+                tasks.Add(MewSettingsControlHelper.SetSettingsDataInfo(settings, item));
             }
             Task.WaitAll(tasks.ToArray());
         }
@@ -433,9 +430,7 @@ namespace IXVEVO.Omen.Background.MewBg
                         var data = AccessoryMonitorDefaultConfigHelper.LightingDefaultConfiguration(DisplayProductEnum.HP_OMEN_32s)[LightingMode.Static];
                         if (data.Mode == LightingMode.Static)
                         {
-                            var rName = "LastStaticColor";
-                            var rValue = data.Data as ColorDataInfo;
-                            MonitorStorageHelper.SetRegistryValue($"{rName}{index}", rValue.GetColor().ToString(), id);
+                            MonitorStorageHelper.SetRegistryValue($"{Constants.KeyName.LastStaticColor}{index}", (data.Data as ColorDataInfo).GetColor().ToString(), id);
                         }
                     }
                 }

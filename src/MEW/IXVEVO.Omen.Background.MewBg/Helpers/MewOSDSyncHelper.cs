@@ -167,8 +167,7 @@ namespace IXVEVO.Omen.Background.MewBg
 
 					if (mode != null && lightingStaticColor != null)
 					{
-						var data = new AccessoryMonitorLightingInfo();
-						data = (AccessoryMonitorLightingInfo)AccessoryMonitorDefaultConfigHelper.LightingDefaultConfiguration(DisplayProductEnum.Mew)[mode.Item1].Clone();
+						var data = (AccessoryMonitorLightingInfo)AccessoryMonitorDefaultConfigHelper.LightingDefaultConfiguration(DisplayProductEnum.Mew)[mode.Item1].Clone();
 						if (mode.Item1 == LightingMode.Color)
 						{
 							data.Broadcaster = Broadcaster.Other;
@@ -224,8 +223,7 @@ namespace IXVEVO.Omen.Background.MewBg
 
 						MonitorStorageHelper.SetValueByProfileId(Constants.Subkey.Lighting,
 							infoKey, data, rootID, profileID);
-						var lastStaticColorKeyName = Constants.KeyName.LastStaticColor;
-						MonitorStorageHelper.SetRegistryValue(string.Format("{0}{1}", lastStaticColorKeyName, zone), lightingStaticColor.Item2.ToString(), rootID);
+						MonitorStorageHelper.SetRegistryValue(string.Format("{0}{1}", Constants.KeyName.LastStaticColor, zone), lightingStaticColor.Item2.ToString(), rootID);
 					}
 
 					var brightness = GetMonitorLightingBrightness(handle, zone);
