@@ -41,7 +41,7 @@ namespace MewBg.Tests
             {
                 new PipeServerV2("IXVEVO.Omen.Background." + pipe.Key, msg => { lock (pipe.Value) pipe.Value.Add(((PerseusRevMsg)msg).SendParameter); }).StartServer();
             }
-            typeof(Entry).GetMethod("WriteDefaulDataToStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Entry, new object[] { Handle("SN0001") });
+            typeof(Entry).GetMethod("WriteDefaultDataToStorage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Entry, new object[] { Handle("SN0001") });
             // Brightness, contrast, crosshair on in colour 3, FPS counter on, timer Countdown, ambient zone breathing at speed 2,
             // bottom zone on custom colour #123456 (preset 4), ambient LED brightness 6.
             OnMonitor("SN0001", (0x10, 30), (0x12, 60), (0xE2, 1), (0xE1, 0x0B03), (0xE6, 1), (0xE9, 2), (0xF1, 1), (0xF9, 2),

@@ -31,7 +31,7 @@ namespace IXVEVO.Omen.Background.MewBg
 {
     public class Entry : BaseEntry
     {
-        #region Privat Fields
+        #region Private Fields
         private Task _profileTask;
         private CancellationTokenSource _tokenSource;
         private PipeClientV2 _pipeClient;
@@ -61,7 +61,7 @@ namespace IXVEVO.Omen.Background.MewBg
             {
                 string id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
                 MonitorStorageHelper.CreateProfileStorage(id);
-                ExcuteOSDSync(handle, ProfileManager.Instance.CurrentProfileId);
+                ExecuteOSDSync(handle, ProfileManager.Instance.CurrentProfileId);
             }
 
             if (DeviceModel.Instance.IsAccessoryAttached(AccessoryType.Mew))
@@ -139,7 +139,7 @@ namespace IXVEVO.Omen.Background.MewBg
 
             foreach (IntPtr item in AccessoryDisplayHelper.Instance.ConnectedMew)
             {
-                WriteDefaulDataToStorage(item);
+                WriteDefaultDataToStorage(item);
             }
 
             lock (_profileLocker)
@@ -324,7 +324,7 @@ namespace IXVEVO.Omen.Background.MewBg
             }
         }
 
-        private void ExcuteOSDSync(IntPtr handle, string profileID)
+        private void ExecuteOSDSync(IntPtr handle, string profileID)
         {
             try
             {
@@ -335,21 +335,21 @@ namespace IXVEVO.Omen.Background.MewBg
             }
             catch (Exception ex)
             {
-                this.LogInfo("[MEW_BACKGROUND] ExcuteOSDSync");
+                this.LogInfo("[MEW_BACKGROUND] ExecuteOSDSync");
                 this.LogInfo(ex.ToString());
             }
             
         }
 
-        private void WriteDefaulDataToStorage(IntPtr handle)
+        private void WriteDefaultDataToStorage(IntPtr handle)
         {
-            WritePictureDefaulToStorage(handle);
-            WriteSettingsDefaulToStorage(handle);
-            WriteOverlayDefaulToStorage(handle);
-            WritelightingDefaulToStorage(handle);
+            WritePictureDefaultToStorage(handle);
+            WriteSettingsDefaultToStorage(handle);
+            WriteOverlayDefaultToStorage(handle);
+            WriteLightingDefaultToStorage(handle);
         }
 
-        private void WritePictureDefaulToStorage(IntPtr handle)
+        private void WritePictureDefaultToStorage(IntPtr handle)
         {
             var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
             if (!MonitorStorageHelper.CheckKeyExist("Picture", "PictureMode", id))
@@ -363,7 +363,7 @@ namespace IXVEVO.Omen.Background.MewBg
             }
         }
 
-        private void WriteSettingsDefaulToStorage(IntPtr handle)
+        private void WriteSettingsDefaultToStorage(IntPtr handle)
         {
             var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
             if (!MonitorStorageHelper.CheckKeyExist("Settings", "DisplayInfo", id))
@@ -376,7 +376,7 @@ namespace IXVEVO.Omen.Background.MewBg
             }
         }
 
-        private void WriteOverlayDefaulToStorage(IntPtr handle)
+        private void WriteOverlayDefaultToStorage(IntPtr handle)
         {
             var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
             if (!MonitorStorageHelper.CheckKeyExist("Overlay", "DisplayInfo", id))
@@ -390,7 +390,7 @@ namespace IXVEVO.Omen.Background.MewBg
         }
 
 
-        private void WritelightingDefaulToStorage(IntPtr handle)
+        private void WriteLightingDefaultToStorage(IntPtr handle)
         {
             var id = "Mew" + AccessoryDisplayHelper.Instance.GetSerialNumber(handle);
             if (!MonitorStorageHelper.CheckKeyExist("Lighting", "BrightnessAmbient", id))
